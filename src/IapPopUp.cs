@@ -285,7 +285,6 @@ public class IapPopUp : BasePopUp
 
     private void OnAdsRewardHandler(string itemName, int amount, bool isSkipped){
         RemoveAllVideoListeners();
-        OnUnlocked();
         if (!isSkipped) {
             OnUnlocked();
         }

@@ -11,6 +11,13 @@ public class Level7PageManager : GamePageManager
 	public Level7PageViewController viewController;
 	public Level7PageStoryController storyController;
 
+	// Done flags of the level's five tool steps, set in order by the view controller.
+	public bool STEP_1;
+	public bool STEP_2;
+	public bool STEP_3;
+	public bool STEP_4;
+	public bool STEP_5;
+
 	#endregion
 	#region UnityFunc
 	void Awake()

@@ -58,7 +58,7 @@ public class Level7PageStoryController : BaseView
         }
         else
         {
-            AudioManager.Instance.StopMusicByPath("Level7/girl1");
+            AudioManager.Instance.StopMusicByPath("End/girl1");
             talkUI.gameObject.SetActive(false);
             Level7PageManager.Instance.uiController.StartCoroutine(Level7PageManager.Instance.uiController.GoNext());
         }
