@@ -60,6 +60,15 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>Waits for the level lock's store and buys all levels in it, answering as the
+    /// store would (the test's own call; the stand-in store never sells by itself).</summary>
+    protected static void BuyAllLevelsInLockStore()
+    {
+        RunUntil(() => IapPopUp.Instance != null);
+        Run(0.5f);
+        PluginManager.Instance.SendMessage("OnPurchaseSuccess", UnlockManager.all_level);
+    }
+
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
     /// <summary>True while the AudioManager plays a sound or music of that path.</summary>

@@ -12,10 +12,10 @@ namespace Bones2D
     }
 }
 
+/// <summary>Nothing is drawn, so Play has nothing to do.</summary>
 public class Particle2DUGUI : MonoBehaviour
 {
-    public bool isPlaying { get; private set; }
-    public void Play() => isPlaying = true;
+    public void Play() { }
 }
 
 namespace DarkTonic.MasterAudio

@@ -70,8 +70,7 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1 };
     }
 
-    /// <summary>Reads a local file (plain path or file://), done on the next frame. A missing file or
-    /// data that is not an image sets error.</summary>
+    /// <summary>Reads a local file (plain path or file://), done on the next frame.</summary>
     public sealed class WWW : CustomYieldInstruction, IDisposable
     {
         readonly int m_DoneFrame;
@@ -79,25 +78,18 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             m_DoneFrame = Host.s_Frame + 1;
             string path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
             if (File.Exists(path))
                 m_Bytes = File.ReadAllBytes(path);
-            error = m_Bytes == null ? "Couldn't open file " + path : IsImage(m_Bytes) ? null : "not an image";
         }
 
-        public string url { get; }
-        public string error { get; }
-        public string text => m_Bytes == null ? "" : System.Text.Encoding.UTF8.GetString(m_Bytes);
         public bool isDone => Host.s_Frame >= m_DoneFrame;
         public override bool keepWaiting => !isDone;
-        /// <summary>The art is not in the repo, so every texture is a small blank one.</summary>
-        public Texture2D texture => new Texture2D(8, 8);
-        public Texture2D textureNonReadable => texture;
+        public string text => m_Bytes == null ? "" : System.Text.Encoding.UTF8.GetString(m_Bytes);
 
-        static bool IsImage(byte[] b) =>
-            b.Length > 4 && ((b[0] == 0x89 && b[1] == 'P') || (b[0] == 0xFF && b[1] == 0xD8));
+        /// <summary>The art is not in the repo, so every texture is a small blank one.</summary>
+        public Texture2D textureNonReadable => new Texture2D(8, 8);
 
         public void Dispose() { }
     }

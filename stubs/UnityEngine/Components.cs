@@ -28,6 +28,7 @@ namespace UnityEngine
         {
             m_State = stateName;
             m_Time = 0;
+            Host.Tick -= Advance;
             Host.Tick += Advance;
         }
 
@@ -83,7 +84,6 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public sealed class SpriteRenderer : Behaviour

@@ -128,7 +128,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour && !c.m_Destroyed)
                     received |= Host.Invoke(c, methodName, value);
             if (!received)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Host.LogError("SendMessage " + methodName + " has no receiver!");
         }
     }
 }

@@ -34,8 +34,6 @@ namespace UnityEngine
         /// <summary>Registers the next scene of the build list with the component types of its root objects.</summary>
         public static void RegisterScene(string name, params Type[] roots) => s_Scenes.Add((name, roots));
 
-        public static IReadOnlyList<string> SceneNames => s_Scenes.Select(s => s.name).ToList();
-
         /// <summary>Sets where StreamingAssets and the saved data (PlayerPrefs) live.</summary>
         public static void SetPaths(string streamingAssets, string persistentData)
         {
@@ -301,12 +299,6 @@ namespace UnityEngine
             s_Coroutines.Add(co);
             Advance(co);
             return co;
-        }
-
-        internal static void StopCoroutine(Coroutine co)
-        {
-            if (co != null)
-                co.m_Done = true;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)

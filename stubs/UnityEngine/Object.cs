@@ -28,7 +28,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !(o is null) && !o.m_Destroyed;
         public override bool Equals(object o) => o is Object other ? this == other : o is null && m_Destroyed;
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Host.QueueDestroy(obj, t);

@@ -35,7 +35,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape,
         Mouse0
     }
@@ -96,9 +95,6 @@ namespace UnityEngine
             s_Values.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : defaultValue;
 
         public static void SetInt(string key, int value) => s_Values[key] = value.ToString();
-        public static string GetString(string key, string defaultValue = "") => s_Values.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetString(string key, string value) => s_Values[key] = value;
-        public static bool HasKey(string key) => s_Values.ContainsKey(key);
 
         public static void Save()
         {
@@ -113,7 +109,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Host.WriteLog(message?.ToString() ?? "Null");
-        public static void LogError(object message) => Host.LogError(message?.ToString() ?? "Null");
     }
 
     public class YieldInstruction

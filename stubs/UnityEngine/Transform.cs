@@ -95,8 +95,5 @@ namespace UnityEngine
             get { return m_SizeDelta; }
             set { m_SizeDelta = value; }
         }
-
-        /// <summary>Centred on the pivot, as Unity's default pivot (0.5, 0.5) gives.</summary>
-        public Rect rect => new Rect(-m_SizeDelta.x / 2, -m_SizeDelta.y / 2, m_SizeDelta.x, m_SizeDelta.y);
     }
 }
