@@ -110,11 +110,10 @@ public class Levels5And7Tests : GameTest
         Drag(tool5.drager, whole.position);
         Assert.True(m.STEP_1 && m.STEP_2 && m.STEP_3 && m.STEP_4 && m.STEP_5);
         Tap(ui.btnNext, ui.OnClickNext);
-        RunUntil(() =>
-        {
-            m.storyController.OnClickSkip();
-            return Scene == "EndPage";
-        });
+        RunUntil(() => Playing("End/girl1"));
+        m.storyController.OnClickSkip();
+        Assert.False(Playing("End/girl1")); // the skip stops the line it plays
+        RunUntil(() => Scene == "EndPage");
         Assert.Equal(8, UnlockManager.instance.GetUnlockMapLevel());
         Assert.Equal(1, PlayerPrefs.GetInt("lvCompleteCount"));
     }

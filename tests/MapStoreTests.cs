@@ -151,6 +151,14 @@ public class MapStoreTests : GameTest
         Assert.True(Store != null);
         Assert.False(UnlockManager.instance.GetById("Level2"));
 
+        // A video skipped before its end unlocks nothing either.
+        Send("OnAdsLoaded", "{\"ad_type\":\"2723\"}");
+        Store.OnClickVideo();
+        Send("OnAdsRewarded", "{\"ad_type\":\"2723\",\"skipped\":true}");
+        Run(1);
+        Assert.True(Store != null);
+        Assert.False(UnlockManager.instance.GetById("Level2"));
+
         Send("OnAdsLoaded", "{\"ad_type\":\"2723\"}");
         Store.OnClickVideo();
         Send("OnAdsRewarded", "{\"ad_type\":\"2723\"}");

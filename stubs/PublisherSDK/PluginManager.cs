@@ -112,8 +112,8 @@ public class PluginManager : MonoBehaviour
         OnAdsRemoveHandler?.Invoke(type);
     }
 
-    /// <summary>The rewarded video was watched to its end.</summary>
-    void OnAdsRewarded(string json) => OnAdsRewardHandler?.Invoke("reward", 1, false);
+    /// <summary>The rewarded video ended: watched, or skipped when the json says "skipped":true.</summary>
+    void OnAdsRewarded(string json) => OnAdsRewardHandler?.Invoke("reward", 1, Regex.IsMatch(json, "\"skipped\"\\s*:\\s*true"));
 
     void OnPurchaseSuccess(string id) => OnPurchaseSuccessEvent?.Invoke(id);
 
