@@ -58,7 +58,18 @@ namespace DG.Tweening
                 if (t.m_Target is UnityEngine.Object o && !o)
                     t.Kill();
                 else
-                    t.Advance(dt);
+                {
+                    // A callback's exception is logged and the other tweens go on, as DOTween's safe mode does.
+                    try
+                    {
+                        t.Advance(dt);
+                    }
+                    catch (Exception e)
+                    {
+                        Host.LogException(e);
+                        t.Kill();
+                    }
+                }
             }
         }
 

@@ -21,10 +21,10 @@ namespace UnityEngine
         static readonly List<string> s_Errors = new List<string>();
         static (int index, AsyncOperation op)? s_PendingScene;
         internal static int s_Frame;
+        internal static int s_ActiveScene = -1;
 
         /// <summary>Advances the stand-in's timed parts (animators, audio) once a frame.</summary>
         internal static event Action<float> Tick;
-        internal static int s_ActiveScene = -1;
 
         /// <summary>Every line the engine logged (Debug.Log, scene loads, OpenURL, Quit, errors).</summary>
         public static readonly List<string> Log = new List<string>();
