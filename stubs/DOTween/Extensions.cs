@@ -76,7 +76,7 @@ namespace DG.Tweening
             Float(t, duration, () => t.localPosition.y, y => t.localPosition = new Vector3(t.localPosition.x, y, t.localPosition.z), end);
 
         public static Tweener DORotate(this Transform t, Vector3 end, float duration) =>
-            Vector(t, duration, () => t.localEulerAngles, v => t.localEulerAngles = v, end);
+            Vector(t, duration, () => t.localRotation.m_Euler, v => t.localRotation = Quaternion.Euler(v), end);
 
         public static Tweener DOAnchorPos(this RectTransform t, Vector2 end, float duration) =>
             Vector(t, duration, () => t.anchoredPosition, v => t.anchoredPosition = v, end);

@@ -1,12 +1,11 @@
 // Stand-in for Transform and RectTransform. Every transform is a RectTransform; position is the
 // parent's position plus localPosition (no rotation or scale is applied to children), and
 // anchoredPosition is localPosition's x and y.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
@@ -24,17 +23,7 @@ namespace UnityEngine
             set { localPosition = m_Parent == null ? value : value - m_Parent.position; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.m_Euler; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
-        public Transform parent
-        {
-            get { return m_Parent; }
-            set { SetParent(value); }
-        }
+        public Transform parent => m_Parent;
 
         public Transform root => m_Parent == null ? this : m_Parent.root;
         public int childCount => m_Children.Count;
@@ -78,8 +67,6 @@ namespace UnityEngine
             m_Parent.m_Children.Remove(this);
             m_Parent.m_Children.Add(this);
         }
-
-        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
     }
 
     public sealed class RectTransform : Transform
