@@ -21,6 +21,8 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     private Vector3 m_StartPos;
     private Vector3 m_Offset;
     private bool m_IsDragging;
+    private bool m_IsBacking;
+    private bool m_IgnoreDrag;
 
     /// <summary>
     /// What moves with the drag: this object's own transform unless set.
@@ -35,7 +37,8 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     // itself sends none to a disabled behaviour.
     public void OnBeginDrag(PointerEventData eventData)
     {
-        if (!enabled) return;
+        // A drag that begins while the target flies home is ignored, release included.
+        if (!enabled || (m_IgnoreDrag = m_IsBacking)) return;
         m_IsDragging = true;
         m_StartPos = dragTarget.position;
         m_Offset = dragTarget.position - (Vector3)eventData.position;
@@ -58,7 +61,7 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (!enabled) return;
+        if (!enabled || m_IgnoreDrag) return;
         if (OnEndDragAction != null)
         {
             OnEndDragAction(eventData);
@@ -72,8 +75,10 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public void BackPosition()
     {
         m_IsDragging = false;
+        m_IsBacking = true;
         dragTarget.DOMove(m_StartPos, BACK_TIME).OnComplete(() =>
         {
+            m_IsBacking = false;
             if (OnTweenOverAction != null)
             {
                 OnTweenOverAction(this);

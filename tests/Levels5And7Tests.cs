@@ -151,6 +151,19 @@ public class Levels5And7Tests : GameTest
         Assert.False(b.gameObject.activeSelf);
         Assert.Equal(start, drag.transform.position);
 
+        // A grab while the tool flies home neither moves it nor changes its home; it is back once.
+        drag.OnBeginDrag(new PointerEventData { position = start });
+        drag.OnDrag(new PointerEventData { position = Vector3.zero });
+        drag.OnEndDrag(new PointerEventData());
+        Run(0.1f);
+        var midway = drag.transform.position;
+        drag.OnBeginDrag(new PointerEventData { position = midway });
+        drag.OnDrag(new PointerEventData { position = b.position });
+        Assert.Equal(midway, drag.transform.position);
+        drag.OnEndDrag(new PointerEventData());
+        Run(1);
+        Assert.Equal((start, 2), (drag.transform.position, back));
+
         // A disabled hover tool ignores entering; a drag disabled mid-way stops moving.
         hover.enabled = false;
         Drag(drag, Vector3.zero, a.position);
