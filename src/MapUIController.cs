@@ -25,6 +25,7 @@ public class MapUIController : MonoBehaviour {
     private bool m_HaveUnlockMap;
 
     private void Awake() {
+        btnSound.isOn = PlayerPrefs.GetInt("audio", 1) == 0;
         btnSound.onValueChanged.AddListener(OnAudioChange);
         int n = UnlockManager.instance.GetUnlockMapLevel();
         // Levels 9 and above are on the second half of the map, so the container starts shifted to

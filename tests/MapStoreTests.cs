@@ -124,7 +124,9 @@ public class MapStoreTests : GameTest
         Ui.btnSound.isOn = true;
         Assert.Equal(0, AudioListener.volume);
         Assert.Equal(0, PlayerPrefs.GetInt("audio", 1));
-        Ui.btnSound.isOn = false;
+        // Reloaded muted, the toggle shows it: one tap turns sound on.
+        Load("MapPage");
+        Ui.btnSound.isOn = !Ui.btnSound.isOn;
         Assert.Equal(1, AudioListener.volume);
         Assert.Equal(1, PlayerPrefs.GetInt("audio", 0));
     }
