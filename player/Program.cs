@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -15,7 +16,7 @@ public static class Program
     public static void Main()
     {
         BuildList.Register();
-        string save = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "KidsFitnessStory");
+        string save = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "KidsFitnessStory");
         Host.SetPaths(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), save);
         Host.LoadFirstScene();
         string line;
@@ -56,13 +57,17 @@ public static class Program
             Host.Step();
     }
 
-    /// <summary>SendMessage to the first live component of that type name, as a scene's button would.</summary>
+    /// <summary>SendMessage to the first live component of that type name, as a scene's button would:
+    /// only to a public method of the game's own scripts.</summary>
     static void Send(string typeName, string method, object argument)
     {
         foreach (var behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
             if (behaviour.GetType().Name == typeName)
             {
-                behaviour.SendMessage(method, argument);
+                if (behaviour.GetType().GetMethods().Any(m => m.Name == method && m.DeclaringType.Assembly == typeof(HomePageManager).Assembly))
+                    behaviour.SendMessage(method, argument);
+                else
+                    Console.WriteLine("no public handler " + typeName + "." + method);
                 return;
             }
         Console.WriteLine("no live " + typeName);

@@ -118,7 +118,7 @@ public class PluginManager : MonoBehaviour
     void OnPurchaseSuccess(string id) => OnPurchaseSuccessEvent?.Invoke(id);
 
     /// <summary>ids: the owned product ids, comma separated.</summary>
-    void OnRestoreQuerySuccess(string ids) => OnRestoreQuerySuccessEvent?.Invoke(ids.Split(','));
+    void OnRestoreQuerySuccess(string ids) => OnRestoreQuerySuccessEvent?.Invoke(ids.Split(',', StringSplitOptions.RemoveEmptyEntries));
 
     static AdType ParseType(string json) => (AdType)int.Parse(Regex.Match(json, "\"ad_type\"\\s*:\\s*\"?(\\d+)").Groups[1].Value);
 
