@@ -112,7 +112,7 @@ public class DailyBoyController : BasePopUp
         var www = new WWW(url);
         yield return www;
 
-        if (www.isDone)
+        if (string.IsNullOrEmpty(www.error))
         {
             // Only a sprite with its own non-atlas texture is destroyed, so the previous runtime
             // photo is freed before the next one replaces it.

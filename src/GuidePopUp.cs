@@ -26,7 +26,7 @@ public class GuidePopUp : BasePopUp
         // 提示下一阶段引导
         Level1PageManager.Instance.uiController.board1.DOScale(1f, 0.5f).SetDelay(2).OnComplete(()=> {
             Level1PageManager.Instance.uiController.handTip.gameObject.SetActive(true);
-            Level1PageManager.Instance.uiController.handTip.DORotate(new Vector3(0, 0, 20), 1f).SetLoops(-1);
+            Level1PageManager.Instance.uiController.handTip.DORotate(new Vector3(0, 0, 20), 1f).SetLoops(-1, LoopType.Yoyo);
         });
     }
 }

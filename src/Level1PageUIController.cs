@@ -221,6 +221,8 @@ public class Level1PageUIController : MonoBehaviour
             handTip.gameObject.SetActive(false);
             Level1PageManager.Instance.quanpingParticle.Play();
             m_step++;
+            // The old target no longer counts while the next one is picked.
+            m_objectSpeed = 0;
 
             m_isProcess1 = true;
             m_isProcess2 = false;

@@ -306,6 +306,7 @@ public class Level3PageUIController : MonoBehaviour
                         {
                             AudioManager.Instance.PlaySoundEffect("girl/lv34", 1.0f, 0, true);
                         }
+                        PauseSport();
                         m_isProcess = false;
                         process.gameObject.SetActive(false);
                         handle.parent.gameObject.SetActive(false);

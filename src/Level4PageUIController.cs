@@ -180,6 +180,7 @@ public class Level4PageUIController : MonoBehaviour
     /// </summary>
     System.Collections.IEnumerator resumeBag()
     {
+        if(m_step > 25) yield break;
         process.gameObject.SetActive(true);
         process.size = 0.04f * (float)m_step;
         m_step ++;
@@ -238,7 +239,7 @@ public class Level4PageUIController : MonoBehaviour
             btnKick.GetComponent<Image>().color =  Color.white;
         }
         // The level ends after 26 correct taps: step goes above 25. The bar reached 0.04 × 25 =
-        // 1.0 on the final tap. Further taps can still call this and repeat the completion.
+        // 1.0 on the final tap. Taps after that stop at the top of this method.
         if(m_step > 25)
         {
             HideSportBtn();

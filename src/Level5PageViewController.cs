@@ -307,7 +307,7 @@ public class Level5PageViewController : BaseView
                 m_KnifeStep = 0;
                 m_LettuceNum = 0;
                 m_LeafNum = 0;
-                lettuce1.gameObject.SetActive(false);
+                whitecheese.gameObject.SetActive(false);
                 Level5PageManager.Instance.uiController.food[6].enabled = true;
                 Level5PageManager.Instance.uiController.ShowHandTip(Level5PageManager.Instance.uiController.food[6].transform.position, saladLayer.Find("bowl2").position, 2f);
             });

@@ -289,6 +289,7 @@ public class Level6PageUIController : MonoBehaviour
                             AudioManager.Instance.PlaySoundEffect("girl/lv64");
 
                         }
+                        PauseSport();
                         m_isProcess = false;
                         process.gameObject.SetActive(false);
                         handle.parent.gameObject.SetActive(false);

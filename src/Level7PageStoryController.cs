@@ -91,7 +91,7 @@ public class Level7PageStoryController : BaseView
         WWW www = new WWW(url);
         yield return www;
 
-        if (www.isDone)
+        if (string.IsNullOrEmpty(www.error))
             
         {
             Texture2D t2D = www.textureNonReadable;

@@ -230,6 +230,7 @@ public class Level8PageUIController : MonoBehaviour
                     }
                     else
                     {
+                        PauseSport();
                         m_isProcess = false;
                         process.gameObject.SetActive(false);
                         handle.parent.gameObject.SetActive(false);

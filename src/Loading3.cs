@@ -42,7 +42,7 @@ public class Loading3 : MonoBehaviour {
         yield return www;
         // The callback and Dispose still run when the request fails, so bg keeps whatever sprite
         // it already had.
-        if (www.isDone) {
+        if (string.IsNullOrEmpty(www.error)) {
             var texture = www.textureNonReadable;
             texture.wrapMode = TextureWrapMode.Repeat;
             sr.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f, 100);

@@ -106,7 +106,7 @@ public class MyGlobalManager : MonoBehaviour {
     private float _canClickTime;
     private  void Update()
     {
-        _canClickTime -= 0.01f;
+        _canClickTime -= Time.unscaledDeltaTime;
         if (_canClickTime < 0 && _ads > 0 && Input.GetMouseButtonDown(0)) {
             print("Ads>> click");
             PluginManager.Instance.OnInterstitialRewardAction = null;
@@ -121,7 +121,7 @@ public class MyGlobalManager : MonoBehaviour {
 
     public void SendEnterGame()
     {
-        if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+        if (Application.platform == RuntimePlatform.Android)
         {
             using (AndroidJavaClass unity_player_ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {

@@ -66,9 +66,9 @@ public class FlowTests : GameTest
         Assert.Equal("iosN", UnlockManager.no_ads);
         RunUntil(() => Scene == "HomePage");
         Assert.True(Time.time > 5);
-        Assert.Empty(AndroidJavaObject.Calls);
         RunUntil(() => GlobalLoading.Instance == null);
-        Assert.Equal(new[] { "Activity.sendEnterGame" }, AndroidJavaObject.Calls);
+        // No Android bridge on iPhone.
+        Assert.Empty(AndroidJavaObject.Calls);
     }
 
     [Fact]
@@ -78,6 +78,8 @@ public class FlowTests : GameTest
         Assert.Equal("gpF", UnlockManager.full_version);
         Launch(RuntimePlatform.Android, 7);
         Assert.Equal("amF", UnlockManager.full_version);
+        RunUntil(() => Scene == "HomePage" && GlobalLoading.Instance == null);
+        Assert.Equal(new[] { "Activity.sendEnterGame" }, AndroidJavaObject.Calls);
         Launch(RuntimePlatform.LinuxPlayer);
         Assert.Equal("iosF", UnlockManager.full_version);
         RunUntil(() => Scene == "HomePage" && GlobalLoading.Instance == null);
@@ -87,7 +89,7 @@ public class FlowTests : GameTest
     [Fact]
     public void LoadingPageAdHoldsEnterGameAndIntroUntilItCloses()
     {
-        Launch(RuntimePlatform.IPhonePlayer);
+        Launch(RuntimePlatform.Android);
         Ad("OnAdsLoaded", 2724);
         RunUntil(() => Scene == "HomePage");
         Run(6);
@@ -258,7 +260,7 @@ public class FlowTests : GameTest
         Assert.True(Cover);
         Run(1.1f);
         Assert.True(AdUp);
-        Run(4.5f);
+        Run(2.5f);
         Host.PressMouse();
         Host.Step();
         Assert.True(AdUp);

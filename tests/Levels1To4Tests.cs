@@ -72,6 +72,9 @@ public class Levels1To4Tests : GameTest
         Assert.True(Playing("sport/speederror"));
         Assert.Equal("5.00", ui.text1.text);
         HitTarget(ui);
+        // Back on the old target before the next one is set: no second step.
+        ui.OnBtnAdd();
+        ui.OnBtnSub();
         RunUntil(() => ui.text1.text != ui.text2.text);
         Run(1);
         // A new target is never one press away, so this press is a miss.

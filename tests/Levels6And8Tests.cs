@@ -122,6 +122,8 @@ public class Levels6And8Tests : GameTest
         m.viewController.sitpos.position = new Vector3(3, -2, 0);
         var sport = m.viewController.sport;
         Vector3? sat = null;
+        // At half speed the last rep ends with the clip between 0.95 and 0.97.
+        Time.timeScale = 0.5f;
         Drag(m.uiController.sportSlide, m.uiController.StartSport, sport, "boy/", () =>
         {
             if (sat == null && sport.CurrentState == "M7-03")
@@ -131,6 +133,9 @@ public class Levels6And8Tests : GameTest
         Assert.Equal(" M7-02 boy/lv81 boy/lv82 M7-03 boy/lv83 M7-04", string.Join(" ", heard));
         // Sits down as the second set starts.
         Assert.Equal(m.viewController.sitpos.position, sat);
+        Run(1);
+        Assert.Equal(1, PlayerPrefs.GetInt("lvCompleteCount"));
+        Time.timeScale = 1;
 
         m.uiController.OnClickNext();
         Run(0.5f);

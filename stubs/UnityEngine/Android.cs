@@ -1,5 +1,5 @@
 // Stand-in for AndroidJavaClass / AndroidJavaObject: only reached when Application.platform is
-// Android or iPhone; the statics a call reads are set by a test.
+// Android; the statics a call reads are set by a test.
 using System;
 using System.Collections.Generic;
 

@@ -70,7 +70,7 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1 };
     }
 
-    /// <summary>Reads a local file (plain path or file://), done on the next frame.</summary>
+    /// <summary>Reads a local file (plain path or file://), done on the next frame; error is set when the file is missing.</summary>
     public sealed class WWW : CustomYieldInstruction, IDisposable
     {
         readonly int m_DoneFrame;
@@ -87,6 +87,7 @@ namespace UnityEngine
         public bool isDone => Host.s_Frame >= m_DoneFrame;
         public override bool keepWaiting => !isDone;
         public string text => m_Bytes == null ? "" : System.Text.Encoding.UTF8.GetString(m_Bytes);
+        public string error => m_Bytes == null ? "file not found" : null;
 
         /// <summary>The art is not in the repo, so every texture is a small blank one.</summary>
         public Texture2D textureNonReadable => new Texture2D(8, 8);

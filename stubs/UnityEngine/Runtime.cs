@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         static float s_TimeScale = 1;
         public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
 
         public static float timeScale
@@ -21,6 +22,7 @@ namespace UnityEngine
 
         internal static void Advance(float frame)
         {
+            unscaledDeltaTime = frame;
             deltaTime = frame * s_TimeScale;
             time += deltaTime;
         }
@@ -29,6 +31,7 @@ namespace UnityEngine
         {
             time = 0;
             deltaTime = 0;
+            unscaledDeltaTime = 0;
             s_TimeScale = 1;
         }
     }
