@@ -103,7 +103,7 @@ public class DailyGirlController : BasePopUp
         Close();
     }
 
-    IEnumerator LoadTexture(string url, Image sr, System.Action callBack = null)
+    IEnumerator LoadTexture(string url, Image image, System.Action callBack = null)
     {
         var www = new WWW(url);
         yield return www;
@@ -112,14 +112,14 @@ public class DailyGirlController : BasePopUp
         {
             // Only a sprite with its own non-atlas texture is destroyed, so the previous runtime
             // photo is freed before the next one replaces it.
-            if (sr.sprite && !sr.sprite.packed && sr.sprite.texture)
+            if (image.sprite && !image.sprite.packed && image.sprite.texture)
             {
-                DestroyImmediate(sr.sprite.texture, false);
-                DestroyImmediate(sr.sprite, false);
+                DestroyImmediate(image.sprite.texture, false);
+                DestroyImmediate(image.sprite, false);
             }
 
             Texture2D texture = www.textureNonReadable;
-            sr.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f, 100);
+            image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f, 100);
         }
 
         if (callBack != null)

@@ -326,14 +326,14 @@ public class EndPageManager : GamePageManager
         BlockLayer.Show("HUGS1010/BlockLayer2");
         AudioManager.Instance.PlaySoundEffect("UI/button_camera");
 
-        GameObject us = Instantiate(Resources.Load<GameObject>("HUGS1010/ScreenShotPopUp"));
+        GameObject screenShotPopUp = Instantiate(Resources.Load<GameObject>("HUGS1010/ScreenShotPopUp"));
 
         // The popup is parented to the tagged Canvas and reset to zero position and unit scale so
         // it sits centred.
         GameObject canvas = GameObject.FindGameObjectWithTag("Canvas");
-        us.transform.SetParent(canvas.transform);
-        us.transform.localPosition = Vector3.zero;
-        us.transform.localScale = Vector3.one;
+        screenShotPopUp.transform.SetParent(canvas.transform);
+        screenShotPopUp.transform.localPosition = Vector3.zero;
+        screenShotPopUp.transform.localScale = Vector3.one;
     }
 
     protected override void OnDestroy()

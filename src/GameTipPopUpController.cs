@@ -72,11 +72,11 @@ public class GameTipPopUpController : MonoBehaviour
 
     public static GameTipPopUpController CreateAlert()
     {
-        RectTransform m_obj = Resources.Load<RectTransform>("GameTipAlertPop");
+        RectTransform prefab = Resources.Load<RectTransform>("GameTipAlertPop");
 
-        if (m_obj)
+        if (prefab)
         {
-            RectTransform ent = Instantiate(m_obj);
+            RectTransform ent = Instantiate(prefab);
             // Needs an object tagged "Canvas" in the scene; without one, FindGameObjectWithTag
             // returns null and this line throws.
             ent.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform);

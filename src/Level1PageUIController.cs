@@ -35,9 +35,9 @@ public class Level1PageUIController : MonoBehaviour
     private Sequence m_HandTipQue;
 
     private int m_speed;
-    private int m_objectSpeed;
+    private int m_targetSpeed;
     private int m_step = 0;
-    private int m_click = 0;
+    private int m_frameCount = 0;
 
     void Awake()
     {
@@ -73,7 +73,7 @@ public class Level1PageUIController : MonoBehaviour
         handTip.gameObject.SetActive(false);
     }
 
-    public void ShowHandTip(Vector3 startPos, Vector3 endPos, float during)
+    public void ShowHandTip(Vector3 startPos, Vector3 endPos, float duration)
     {
         // Kill the previous looping sequence first; otherwise two infinite loops would fight over
         // the hand position.
@@ -85,7 +85,7 @@ public class Level1PageUIController : MonoBehaviour
 
         m_HandTipQue = DG.Tweening.DOTween.Sequence();
         m_HandTipQue.Append(handTip.GetComponentInChildren<Image>().DOFade(1, 0.2f));
-        m_HandTipQue.Append(handTip.DOMove(endPos, during).SetEase(Ease.OutSine));
+        m_HandTipQue.Append(handTip.DOMove(endPos, duration).SetEase(Ease.OutSine));
         m_HandTipQue.Append(handTip.GetComponentInChildren<Image>().DOFade(0, 0.2f));
         m_HandTipQue.AppendInterval(0.2f);
         // Loops forever until HideHandTip or the next ShowHandTip kills it.
@@ -163,7 +163,7 @@ public class Level1PageUIController : MonoBehaviour
         process1.gameObject.SetActive(true);
         board2.DOScale(1, 0.5f).OnComplete(() =>
         {
-            SetObjectSpeed();
+            SetTargetSpeed();
             btnAdd.enabled = true;
             btnSub.enabled = true;
             handTip.gameObject.SetActive(true);
@@ -214,7 +214,7 @@ public class Level1PageUIController : MonoBehaviour
     {
         // Only an exact match counts; each hit raises m_step and restarts the filling of process1
         // toward m_step*0.2.
-        if (m_objectSpeed == m_speed)
+        if (m_targetSpeed == m_speed)
         {
             AudioManager.Instance.StopMusicByPath("sport/countdown");
             AudioManager.Instance.PlaySoundEffect("sport/right", 1, 0, true);
@@ -222,7 +222,7 @@ public class Level1PageUIController : MonoBehaviour
             Level1PageManager.Instance.quanpingParticle.Play();
             m_step++;
             // The old target no longer counts while the next one is picked.
-            m_objectSpeed = 0;
+            m_targetSpeed = 0;
 
             m_isProcess1 = true;
             m_isProcess2 = false;
@@ -243,33 +243,33 @@ public class Level1PageUIController : MonoBehaviour
             {
                 board1.DOScale(1, 1).OnComplete(() =>
                {
-                   SetObjectSpeed();
+                   SetTargetSpeed();
                });
             }
         }
     }
 
-    private void SetObjectSpeed()
+    private void SetTargetSpeed()
     {
         if (m_step == 0)
         {
             // Random.Range with ints excludes the upper bound, so the first target is 6 to 14, the
             // same range the Add and Sub buttons allow.
-            m_objectSpeed = Random.Range(1, 10) + 5;
+            m_targetSpeed = Random.Range(1, 10) + 5;
         }
         else
         {
             // Later targets start at 6 to 9; any target at or above speed-2 is pushed up by 5 (max
             // 14), e.g. at speed 10 a roll of 8 becomes 13, so the target is never within two
             // steps of the current speed.
-            m_objectSpeed = Random.Range(6, 10);
-            if (m_objectSpeed >= m_speed - 2)
+            m_targetSpeed = Random.Range(6, 10);
+            if (m_targetSpeed >= m_speed - 2)
             {
-                m_objectSpeed += 5;
+                m_targetSpeed += 5;
             }
         }
         
-        text2.text = m_objectSpeed + ".00";
+        text2.text = m_targetSpeed + ".00";
         m_isProcess2 = true;
         process2.size = 1.0f;
         btnAdd.enabled = true;
@@ -346,8 +346,8 @@ public class Level1PageUIController : MonoBehaviour
         // 14 every 30. Speed 1 is idle, so no steps.
         if (m_speed > 1)
         {
-            m_click++;
-            if (m_click % ((20 - m_speed) * 5) == 0)
+            m_frameCount++;
+            if (m_frameCount % ((20 - m_speed) * 5) == 0)
             {
                 AudioManager.Instance.PlaySoundEffect("sport/footstep-run", 1, 0, true);
             }
@@ -386,13 +386,13 @@ public class Level1PageUIController : MonoBehaviour
                 AudioManager.Instance.StopMusicByPath("sport/countdown");
                 process2.size = 0;
                 m_isProcess2 = false;
-                // Buttons stay disabled until SetObjectSpeed re-enables them after the pulse, so
+                // Buttons stay disabled until SetTargetSpeed re-enables them after the pulse, so
                 // no match can land during it.
                 btnAdd.enabled = false;
                 btnSub.enabled = false;
                 board2.DOScale(0.8f, 0.5f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
                 {
-                    SetObjectSpeed();
+                    SetTargetSpeed();
                 });
             }
         }

@@ -24,7 +24,7 @@ public class Level2PageUIController : MonoBehaviour
     private Sequence m_HandTipQue;
 
     /// <summary>
-    /// Zero means no pose is active yet, so the first SetObjectBtn may pick any of 1 to 4.
+    /// Zero means no pose is active yet, so the first SetTargetBtn may pick any of 1 to 4.
     /// </summary>
     private int m_activeIndex = 0;
     private int m_step = 0;
@@ -36,7 +36,7 @@ public class Level2PageUIController : MonoBehaviour
 
     public void Init()
     {
-        SetObjectBtn();
+        SetTargetBtn();
     }
 
     public void UnlockContents()
@@ -55,7 +55,7 @@ public class Level2PageUIController : MonoBehaviour
         handTip.gameObject.SetActive(false);
     }
 
-    public void ShowHandTip(Vector3 startPos, Vector3 endPos, float during)
+    public void ShowHandTip(Vector3 startPos, Vector3 endPos, float duration)
     {
         m_HandTipQue.Kill(false);
         handTip.gameObject.SetActive(true);
@@ -65,7 +65,7 @@ public class Level2PageUIController : MonoBehaviour
 
         m_HandTipQue = DG.Tweening.DOTween.Sequence();
         m_HandTipQue.Append(handTip.GetComponentInChildren<Image>().DOFade(1, 0.2f));
-        m_HandTipQue.Append(handTip.DOMove(endPos, during).SetEase(Ease.OutSine));
+        m_HandTipQue.Append(handTip.DOMove(endPos, duration).SetEase(Ease.OutSine));
         m_HandTipQue.Append(handTip.GetComponentInChildren<Image>().DOFade(0, 0.2f));
         m_HandTipQue.AppendInterval(0.2f);
         m_HandTipQue.SetLoops(-1);
@@ -82,10 +82,10 @@ public class Level2PageUIController : MonoBehaviour
         // landing 20 past where it started.
         for (int i = 1; i < firstBar.childCount && i < 8; i++)
         {
-            RectTransform first = firstBar.GetChild(i) as RectTransform;
-            Vector2 pos = first.anchoredPosition;
+            RectTransform child = firstBar.GetChild(i) as RectTransform;
+            Vector2 pos = child.anchoredPosition;
             pos.x -= 200;
-            first.anchoredPosition = pos;
+            child.anchoredPosition = pos;
         }
         yield return new WaitForSeconds(0.4f);
 
@@ -186,7 +186,7 @@ public class Level2PageUIController : MonoBehaviour
         }
     }
 
-    private void SetObjectBtn()
+    private void SetTargetBtn()
     {
         int index = 0;
         // Int Random.Range excludes 5, so poses are 1 to 4; the loop never repeats the previous
@@ -281,7 +281,7 @@ public class Level2PageUIController : MonoBehaviour
                 else
                 {
                     BlockLayer.Remove();
-                    SetObjectBtn();
+                    SetTargetBtn();
                 }
             }
         }

@@ -59,7 +59,7 @@ public class Level4PageUIController : MonoBehaviour
     /// Kills any running tip sequence first so two loops never move the same hand; SetLoops(-1)
     /// repeats fade in, move, fade out and pause until HideHandTip kills it.
     /// </summary>
-    public void ShowHandTip(Vector3 startPos, Vector3 endPos, float during)
+    public void ShowHandTip(Vector3 startPos, Vector3 endPos, float duration)
     {
         this.m_HandTipQue.Kill();
         handTip.gameObject.SetActive(true);
@@ -68,7 +68,7 @@ public class Level4PageUIController : MonoBehaviour
         this.handTip.transform.SetAsLastSibling();
         m_HandTipQue = DOTween.Sequence();
         m_HandTipQue.Append(this.handTip.GetComponentInChildren<Image>().DOFade(1, 0.2f));
-        m_HandTipQue.Append(this.handTip.DOMove(endPos, during).SetEase(Ease.Linear));
+        m_HandTipQue.Append(this.handTip.DOMove(endPos, duration).SetEase(Ease.Linear));
         m_HandTipQue.Append(this.handTip.GetComponentInChildren<Image>().DOFade(0, 0.2f));
         m_HandTipQue.AppendInterval(0.2f);
         m_HandTipQue.SetLoops(-1);
@@ -125,7 +125,7 @@ public class Level4PageUIController : MonoBehaviour
             }
             AudioManager.Instance.PlaySoundEffect("sport/lefthand", 1.0f, 0, true);
             AudioManager.Instance.PlaySoundEffect("sport/boxingright", 1.0f, 0, true);
-            StartCoroutine(resumeBag());
+            StartCoroutine(NextStep());
         }
         else
         {
@@ -146,7 +146,7 @@ public class Level4PageUIController : MonoBehaviour
             }
             AudioManager.Instance.PlaySoundEffect("sport/righthand", 1.0f, 0, true);
             AudioManager.Instance.PlaySoundEffect("sport/boxingright", 1.0f, 0, true);
-            StartCoroutine(resumeBag());
+            StartCoroutine(NextStep());
         }
         else
         {
@@ -167,7 +167,7 @@ public class Level4PageUIController : MonoBehaviour
             }
             AudioManager.Instance.PlaySoundEffect("sport/kick", 1.0f, 0, true);
             AudioManager.Instance.PlaySoundEffect("sport/boxingright", 1.0f, 0, true);
-            StartCoroutine(resumeBag());
+            StartCoroutine(NextStep());
         }
         else
         {
@@ -178,18 +178,18 @@ public class Level4PageUIController : MonoBehaviour
     /// Runs on every correct tap: the bar shows the count before the increment (0.04 per step),
     /// then the next button is picked among the two others.
     /// </summary>
-    System.Collections.IEnumerator resumeBag()
+    System.Collections.IEnumerator NextStep()
     {
         if(m_step > 25) yield break;
         process.gameObject.SetActive(true);
         process.size = 0.04f * (float)m_step;
         m_step ++;
-        // Random.Range with int bounds excludes the upper bound, so rad is 1 or 2, a coin flip
+        // Random.Range with int bounds excludes the upper bound, so coin is 1 or 2, a coin flip
         // between the two other buttons.
-        int rad = Random.Range(1,3);
+        int coin = Random.Range(1,3);
         if(m_activeIndex == 1)
         {
-            if(rad == 1)
+            if(coin == 1)
             {
                 m_activeIndex = 2;
             }
@@ -204,7 +204,7 @@ public class Level4PageUIController : MonoBehaviour
         }
         else if(m_activeIndex == 2)
         {
-            if(rad == 1)
+            if(coin == 1)
             {
                 m_activeIndex = 1;
             }
@@ -216,7 +216,7 @@ public class Level4PageUIController : MonoBehaviour
         }
         else
         {
-            if(rad == 1)
+            if(coin == 1)
             {
                 m_activeIndex = 1;
             }

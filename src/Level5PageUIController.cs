@@ -36,7 +36,7 @@ public class Level5PageUIController : MonoBehaviour
         handTip.gameObject.SetActive(false);
     }
 
-    public void ShowHandTip(Vector3 startPos,Vector3 endPos,float during)
+    public void ShowHandTip(Vector3 startPos,Vector3 endPos,float duration)
     { 
         // Killing the previous sequence first keeps two looping hand animations from fighting over
         // the same transform; Kill on an already-killed or null sequence does nothing.
@@ -51,7 +51,7 @@ public class Level5PageUIController : MonoBehaviour
         handTip.transform.SetAsLastSibling();
         m_HandTipQue = DOTween.Sequence();
         m_HandTipQue.Append(handTip.GetComponentInChildren<Image>().DOFade(1, .2f));
-        m_HandTipQue.Append(handTip.DOMove(endPos, during).SetEase(Ease.OutSine));
+        m_HandTipQue.Append(handTip.DOMove(endPos, duration).SetEase(Ease.OutSine));
         m_HandTipQue.Append(handTip.GetComponentInChildren<Image>().DOFade(0, .2f));
         m_HandTipQue.AppendInterval(.2f);
         // A loop count of -1 repeats forever; the hint only stops through HideHandTip or the next

@@ -57,8 +57,8 @@ public class Level5PageViewController : BaseView
     private int m_MenuIndex;
     private int m_EatStep;
     private int m_KnifeStep;
-    private int m_LettuceNum;
-    private int m_LeafNum;
+    private int m_CutCount;
+    private int m_PieceCount;
 	// Use this for initialization
     public void Init()
     {
@@ -135,12 +135,12 @@ public class Level5PageViewController : BaseView
             return;
         }
 
-        // m_LettuceNum counts cuts here. The first cut gives one piece and the second cut gives
+        // m_CutCount counts cuts here. The first cut gives one piece and the second cut gives
         // the second piece and sends the knife home. The same field is reused by the other cutting
         // steps, so it must be back at 0 before each new ingredient.
-        if (m_LettuceNum == 0)
+        if (m_CutCount == 0)
         {
-            m_LettuceNum = 1;
+            m_CutCount = 1;
             lettuceTool1.gameObject.SetActive(true);
             lettuce1.GetChild(0).gameObject.SetActive(false);
             lettuce1.GetChild(1).gameObject.SetActive(true);
@@ -199,17 +199,17 @@ public class Level5PageViewController : BaseView
         drager.enabled = false;
         drager.gameObject.SetActive(false);
 
-        m_LeafNum++;
+        m_PieceCount++;
         // Both lettuce pieces must be placed before the board clears. The counters are reset only
         // after the slide-off finishes, so the next ingredient's cutting starts from 0.
-        if (m_LeafNum == 2)
+        if (m_PieceCount == 2)
         {
             Level5PageManager.Instance.quanpingParticle.Play();
             AudioManager.Instance.PlaySoundEffect("UI/magic");
             lettuce1.DOMoveX(6, 1).OnComplete(()=>{
                 m_KnifeStep = 0;
-                m_LettuceNum = 0;
-                m_LeafNum = 0;
+                m_CutCount = 0;
+                m_PieceCount = 0;
                 lettuce1.gameObject.SetActive(false);
                 Level5PageManager.Instance.uiController.food[7].enabled = true;
                 Level5PageManager.Instance.uiController.ShowHandTip(Level5PageManager.Instance.uiController.food[7].transform.position, saladLayer.Find("board").position, 1f);
@@ -245,9 +245,9 @@ public class Level5PageViewController : BaseView
 
         // This reuses the lettuce cut counter: the first cut yields whitecheeseTool1 and the
         // second yields whitecheeseTool2. It relies on the reset done after the lettuce step.
-        if (m_LettuceNum == 0)
+        if (m_CutCount == 0)
         {
-            m_LettuceNum = 1;
+            m_CutCount = 1;
             whitecheeseTool1.gameObject.SetActive(true);
             whitecheese.GetChild(0).gameObject.SetActive(false);
         }
@@ -296,17 +296,17 @@ public class Level5PageViewController : BaseView
         drager.OnTweenOverAction -= OnBlockToolBack;
         drager.enabled = false;
         drager.gameObject.SetActive(false);
-        m_LeafNum++;
-        // This shares m_LeafNum with the lettuce step and relies on its reset to 0. Two blocks
+        m_PieceCount++;
+        // This shares m_PieceCount with the lettuce step and relies on its reset to 0. Two blocks
         // complete the step.
-        if (m_LeafNum == 2)
+        if (m_PieceCount == 2)
         {
             Level5PageManager.Instance.quanpingParticle.Play();
             AudioManager.Instance.PlaySoundEffect("UI/magic");
             whitecheese.DOMoveX(6, 1).OnComplete(()=>{
                 m_KnifeStep = 0;
-                m_LettuceNum = 0;
-                m_LeafNum = 0;
+                m_CutCount = 0;
+                m_PieceCount = 0;
                 whitecheese.gameObject.SetActive(false);
                 Level5PageManager.Instance.uiController.food[6].enabled = true;
                 Level5PageManager.Instance.uiController.ShowHandTip(Level5PageManager.Instance.uiController.food[6].transform.position, saladLayer.Find("bowl2").position, 2f);
@@ -429,8 +429,8 @@ public class Level5PageViewController : BaseView
         tool.currentCollider.transform.GetChild(2).gameObject.SetActive(false);
         tool.currentCollider.transform.GetChild(3).gameObject.SetActive(false);
 
-        Transform drager = tool.drager.dragTarget;
-        drager.DOMove(tool.currentCollider.transform.position, 0.1f).OnComplete(()=>{
+        Transform dragTarget = tool.drager.dragTarget;
+        dragTarget.DOMove(tool.currentCollider.transform.position, 0.1f).OnComplete(()=>{
             tool.SetDragEnable(true);
             tool.enabled = true;
             tool.drager.OnTweenOverAction -= OnBlueBerryToolBack;
@@ -476,9 +476,9 @@ public class Level5PageViewController : BaseView
             return;
         }
 
-        if (m_LettuceNum == 0)
+        if (m_CutCount == 0)
         {
-            m_LettuceNum = 1;
+            m_CutCount = 1;
             lettuceTool3.gameObject.SetActive(true);
             lettuce2.GetChild(0).gameObject.SetActive(false);
             lettuce2.GetChild(1).gameObject.SetActive(true);
@@ -524,8 +524,8 @@ public class Level5PageViewController : BaseView
         // Unlike the salad, the count goes up on hover rather than when the tool returns. This
         // lets the plate react at once: child 15 shows a single leaf after the first piece, then
         // gives way to the full lettuce layer (child 1) after the second.
-        m_LeafNum++;
-        if (m_LeafNum == 2)
+        m_PieceCount++;
+        if (m_PieceCount == 2)
         {
             plate.GetChild(15).gameObject.SetActive(false);
             plate.GetChild(1).gameObject.SetActive(true);
@@ -543,14 +543,14 @@ public class Level5PageViewController : BaseView
         drager.gameObject.SetActive(false);
         // This reads the count already raised in OnHoverLeaf2, so the finishing sequence runs only
         // when the second leaf's tool returns.
-        if (m_LeafNum == 2)
+        if (m_PieceCount == 2)
         {
             Level5PageManager.Instance.quanpingParticle.Play();
             AudioManager.Instance.PlaySoundEffect("UI/magic");
             lettuce2.DOMoveX(6, 1).OnComplete(()=>{
                 m_KnifeStep = 0;
-                m_LettuceNum = 0;
-                m_LeafNum = 0;
+                m_CutCount = 0;
+                m_PieceCount = 0;
                 lettuce2.gameObject.SetActive(false);
                 // The jam drops only after the lettuce has slid away, and it becomes plate child
                 // 2, stacked above the lettuce layer.
@@ -592,8 +592,8 @@ public class Level5PageViewController : BaseView
         }
 
         // Ham needs three full cuts before the slice tool appears and the knife goes home.
-        m_LettuceNum++;
-        if (m_LettuceNum == 3)
+        m_CutCount++;
+        if (m_CutCount == 3)
         {
             hamTool.gameObject.SetActive(true);
             ham.gameObject.SetActive(false);
@@ -611,7 +611,7 @@ public class Level5PageViewController : BaseView
         AudioManager.Instance.PlaySoundEffect("UI/magic");
         Level5PageManager.Instance.uiController.ShowHandTip(ham.position, plate.position, 1f);
         // The cut counter is cleared so the cheese cuts can use it as an index starting from 0.
-        m_LettuceNum = 0;
+        m_CutCount = 0;
     }
 
     // 火腿切片2
@@ -667,10 +667,10 @@ public class Level5PageViewController : BaseView
         // Each cut reveals the next slice on the tool (children 0, 1, 2) and hides the matching
         // part of the block (children 1, 2, 3). For example, the first cut shows tool slice 0 and
         // hides cheese child 1. cheese must therefore have at least 4 children.
-        cheeseTool.GetChild(0).GetChild(m_LettuceNum).gameObject.SetActive(true);
-        m_LettuceNum++;
-        cheese.GetChild(m_LettuceNum).gameObject.SetActive(false);
-        if (m_LettuceNum == 3)
+        cheeseTool.GetChild(0).GetChild(m_CutCount).gameObject.SetActive(true);
+        m_CutCount++;
+        cheese.GetChild(m_CutCount).gameObject.SetActive(false);
+        if (m_CutCount == 3)
         {
             // After the third cut, the slice tool becomes draggable and knife5 is locked, so the
             // player can only move on to placing the slices.
@@ -732,13 +732,13 @@ public class Level5PageViewController : BaseView
         Level5PageManager.Instance.uiController.HideHandTip();
         tool.enabled = false;
         tool.SetDragEnable(false);
-        Transform drager = tool.drager.dragTarget;
+        Transform dragTarget = tool.drager.dragTarget;
 
         // The fruit first drops onto the collider point, with a sound, and then moves into the
         // mug. Dragging stays off for both 0.5-second legs.
-        drager.DOMove(tool.currentCollider.transform.position, 0.5f).OnComplete(()=>{
+        dragTarget.DOMove(tool.currentCollider.transform.position, 0.5f).OnComplete(()=>{
         AudioManager.Instance.PlaySoundEffect("sport/dropfruit");
-        drager.DOMove(muggrapefruit.position, 0.5f).OnComplete(()=>{
+        dragTarget.DOMove(muggrapefruit.position, 0.5f).OnComplete(()=>{
         tool.drager.dragTarget.GetComponent<Image>().enabled = false;
         muggrapefruit.gameObject.SetActive(true);
         tool.SetDragEnable(true);
@@ -767,11 +767,11 @@ public class Level5PageViewController : BaseView
         Level5PageManager.Instance.uiController.HideHandTip();
         tool.enabled = false;
         tool.SetDragEnable(false);
-        Transform drager = tool.drager.dragTarget;
+        Transform dragTarget = tool.drager.dragTarget;
         
-        drager.DOMove(tool.currentCollider.transform.position, 0.5f).OnComplete(()=>{
+        dragTarget.DOMove(tool.currentCollider.transform.position, 0.5f).OnComplete(()=>{
             AudioManager.Instance.PlaySoundEffect("sport/dropfruit");
-                drager.DOMove(mugstrawberry.position, 0.5f).OnComplete(()=>{
+                dragTarget.DOMove(mugstrawberry.position, 0.5f).OnComplete(()=>{
                     tool.drager.dragTarget.GetComponent<Image>().enabled = false;
                     mugstrawberry.gameObject.SetActive(true);
                     tool.SetDragEnable(true);
@@ -802,11 +802,11 @@ public class Level5PageViewController : BaseView
         Level5PageManager.Instance.uiController.HideHandTip();
         tool.enabled = false;
         tool.SetDragEnable(false);
-        Transform drager = tool.drager.dragTarget;
+        Transform dragTarget = tool.drager.dragTarget;
         
-        drager.DOMove(tool.currentCollider.transform.position, 0.5f).OnComplete(()=>{
+        dragTarget.DOMove(tool.currentCollider.transform.position, 0.5f).OnComplete(()=>{
         AudioManager.Instance.PlaySoundEffect("sport/dropfruit");
-        drager.DOMove(mugcherrytomatoes.position, 0.5f).OnComplete(()=>{
+        dragTarget.DOMove(mugcherrytomatoes.position, 0.5f).OnComplete(()=>{
         tool.drager.dragTarget.GetComponent<Image>().enabled = false;
         mugcherrytomatoes.gameObject.SetActive(true);
         tool.SetDragEnable(true);

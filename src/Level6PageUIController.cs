@@ -150,13 +150,13 @@ public class Level6PageUIController : MonoBehaviour
         yield return new WaitForSeconds(1.5f);
         if (UnlockManager.currentSex)
         {
-            var bd = BasePopUp.Show<DailyBoyController>("DailyBoy", null);
-            bd.SetDay(5);
+            var dailyPopUp = BasePopUp.Show<DailyBoyController>("DailyBoy", null);
+            dailyPopUp.SetDay(5);
         }
         else
         {
-            var bd = BasePopUp.Show<DailyGirlController>("DailyGirl", null);
-            bd.SetDay(5);
+            var dailyPopUp = BasePopUp.Show<DailyGirlController>("DailyGirl", null);
+            dailyPopUp.SetDay(5);
         }
         yield return new WaitForSeconds(7f);
         AudioManager.Instance.PlaySoundEffect("UI/MagicWand");
@@ -190,8 +190,8 @@ public class Level6PageUIController : MonoBehaviour
             // normalizedTime keeps growing as the clip loops. Dropping the whole part gives
             // progress within the current loop, for example 2.3 becomes 0.3.
             var time = Level6PageManager.Instance.viewController.sport.GetCurrentAnimatorStateInfo(0).normalizedTime;
-            int l = (int)time;
-            time = time - l;
+            int integerPart = (int)time;
+            time = time - integerPart;
             // The animation pauses once it is within 0.05 of the slider value and resumes at speed
             // 3 otherwise, so the motion follows the drag.
             if (time>sportSlide.value-0.05f)

@@ -55,7 +55,7 @@ public class Level7PageUIController : MonoBehaviour
     /// Kills any earlier hint so only one sequence runs at a time. SetLoops(-1) repeats fade-in,
     /// move, fade-out and pause until HideHandTip or the next call.
     /// </summary>
-    public void ShowHandTip(Vector3 startPos,Vector3 endPos,float during)
+    public void ShowHandTip(Vector3 startPos,Vector3 endPos,float duration)
     {
         m_HandTipQue.Kill();
         handTip.gameObject.SetActive(true);
@@ -64,7 +64,7 @@ public class Level7PageUIController : MonoBehaviour
         handTip.transform.SetAsLastSibling();
         m_HandTipQue = DOTween.Sequence();
         m_HandTipQue.Append(handTip.GetComponentInChildren<Image>().DOFade(1, 0.2f));
-        m_HandTipQue.Append(handTip.DOMove(endPos, during).SetEase(Ease.Linear));
+        m_HandTipQue.Append(handTip.DOMove(endPos, duration).SetEase(Ease.Linear));
         m_HandTipQue.Append(handTip.GetComponentInChildren<Image>().DOFade(0, 0.2f));
         m_HandTipQue.AppendInterval(0.2f);
         m_HandTipQue.SetLoops(-1);

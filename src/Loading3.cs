@@ -36,7 +36,7 @@ public class Loading3 : MonoBehaviour {
         StartCoroutine(LoadTexture(ResManager.streamingAssetPath + "MELRABEX/bg/loading.png", bg));
     }
 
-    IEnumerator LoadTexture(string url, Image sr, System.Action callBack = null) {
+    IEnumerator LoadTexture(string url, Image image, System.Action callBack = null) {
         
         WWW www = new WWW(url);
         yield return www;
@@ -45,7 +45,7 @@ public class Loading3 : MonoBehaviour {
         if (string.IsNullOrEmpty(www.error)) {
             var texture = www.textureNonReadable;
             texture.wrapMode = TextureWrapMode.Repeat;
-            sr.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f, 100);
+            image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f, 100);
 		}
         if (callBack != null)
         {

@@ -14,17 +14,17 @@ public class LoadingPageManager : MonoBehaviour
             // "End" is a special value that uses the Loading2 prefab; every other value is treated
             // as a scene name for Loading3.
             GameObject g = Instantiate(Resources.Load<GameObject>("MELRABEX/Loading2"));
-            Loading2 l = g.GetComponent<Loading2>();
-            l.delay = 0.25f;
-            l.isAutoLoad = true;
-            l.StartCoroutine(l.ShowLoading());
+            Loading2 loading = g.GetComponent<Loading2>();
+            loading.delay = 0.25f;
+            loading.isAutoLoad = true;
+            loading.StartCoroutine(loading.ShowLoading());
         }else
         {
             GameObject g = Instantiate(Resources.Load<GameObject>("MELRABEX/Loading3"));
-            Loading3 l = g.GetComponent<Loading3>();
-            l.delay = 0.25f;
-            l.isAutoLoad = true;
-            l.nextScene = UnlockManager.loadingScenes;            l.StartCoroutine(l.ShowLoading());
+            Loading3 loading = g.GetComponent<Loading3>();
+            loading.delay = 0.25f;
+            loading.isAutoLoad = true;
+            loading.nextScene = UnlockManager.loadingScenes;            loading.StartCoroutine(loading.ShowLoading());
         }
 	}
 }

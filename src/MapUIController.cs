@@ -59,16 +59,16 @@ public class MapUIController : MonoBehaviour {
     public void Init() {
         block.gameObject.SetActive(false);
         bg.sprite = BasePageManager.loadedSprite["MELRABEX/bg/map.jpg"];
-        int n = UnlockManager.instance.GetUnlockMapLevel();
+        int unlockMapLevel = UnlockManager.instance.GetUnlockMapLevel();
         // With only the first level open, the first-level unlock animation is queued through
         // sharedData.
-        if (n == 1)
+        if (unlockMapLevel == 1)
         {
             BasePageManager.sharedData["UnlockedMap"] = 1;
         }else{
             // Opens levels before the newest one; the newest is handled below, either plainly or
             // through the unlock animation in ShowUI.
-            for (int i = 0; i < n - 1; i++)
+            for (int i = 0; i < unlockMapLevel - 1; i++)
             {
                 lv[i].color = new Color(1, 1, 1, 1);
                 lv[i].GetComponent<Button>().enabled = true;
@@ -86,7 +86,7 @@ public class MapUIController : MonoBehaviour {
         {
             btnUp.gameObject.SetActive(true);
         }
-        else if (n > 8 && UnlockManager.currentLv < 8)
+        else if (unlockMapLevel > 8 && UnlockManager.currentLv < 8)
         {
             btnDown.gameObject.SetActive(true);
         }
@@ -97,8 +97,8 @@ public class MapUIController : MonoBehaviour {
             BasePageManager.sharedData.Remove("UnlockedMap");
             m_HaveUnlockMap = true;
         }else{
-            lv[n - 1].color = new Color(1, 1, 1, 1);
-            lv[n-1].GetComponent<Button>().enabled = true;
+            lv[unlockMapLevel - 1].color = new Color(1, 1, 1, 1);
+            lv[unlockMapLevel-1].GetComponent<Button>().enabled = true;
     		// The current level pulses between its scale and 0.6 until another level is picked.
     		lv[UnlockManager.currentLv - 1].color = new Color(1, 1, 0);
             lv[UnlockManager.currentLv - 1].transform.DOScale(0.6f, 1).SetLoops(-1, LoopType.Yoyo);
@@ -142,12 +142,12 @@ public class MapUIController : MonoBehaviour {
         UnlockManager.returnMap = true;
     }
 
-    private void OnAudioChange(bool flag) {
+    private void OnAudioChange(bool isMuted) {
         AudioManager.Instance.PlaySoundEffect("UI/button_common");
-        btnSound.GetComponent<Toggle>().isOn = flag;
-        // flag true means muted, so the stored value is 0 for muted and 1 for sound on.
-        PlayerPrefs.SetInt("audio", flag ? 0 : 1);
-        AudioListener.volume = flag ? 0 : 1;
+        btnSound.GetComponent<Toggle>().isOn = isMuted;
+        // The stored value is 0 for muted and 1 for sound on.
+        PlayerPrefs.SetInt("audio", isMuted ? 0 : 1);
+        AudioListener.volume = isMuted ? 0 : 1;
         PlayerPrefs.Save();
     }
 

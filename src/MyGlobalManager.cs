@@ -77,8 +77,8 @@ public class MyGlobalManager : MonoBehaviour {
         // The black loading cover is shown first and removed straight away if no ad is available.
         // Otherwise it is removed when the ad closes.
         GlobalBlackPopUp.ShowLoading(()=>{
-            var isAvaild = PluginManager.Instance.adsPlugin.ShowAd((int)AdType.SCREEN);
-            if(!isAvaild){
+            var adShown = PluginManager.Instance.adsPlugin.ShowAd((int)AdType.SCREEN);
+            if(!adShown){
                 GlobalBlackPopUp.Remove();
             }
         });

@@ -79,9 +79,9 @@ public class PresentPopupController : BasePopUp {
         // Random.Range with ints excludes the upper bound, so this picks from 0 to datas.Length -
         // 1. An empty datas array throws here.
         Data data = datas[Random.Range(0,datas.Length)];
-        string name = "rewards/" + data.img +".png";
+        string rewardPath = "rewards/" + data.img +".png";
 
-        StartCoroutine(LoadSpriteAndReplace(name, reward, (Texture2D obj)=>{
+        StartCoroutine(LoadSpriteAndReplace(rewardPath, reward, (Texture2D obj)=>{
             reward.SetNativeSize();
             StartCoroutine(ShowRewardAnim());
         }));
