@@ -25,7 +25,7 @@ public class GlobalBlackPopUp : MonoBehaviour
     {
         if (_Instance == null)
         {
-            GlobalBlackPopUp ent = Instantiate(Resources.Load<GlobalBlackPopUp>("HUGS1010/Black"));
+            Instantiate(Resources.Load<GlobalBlackPopUp>("HUGS1010/Black"));
 
             if (isFade)
             {

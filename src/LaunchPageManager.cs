@@ -62,7 +62,7 @@ public class LaunchPageManager : MonoBehaviour
 
         yield return new WaitForSeconds(0.12f);
         //sound
-        AudioListener.volume = (float)PlayerPrefs.GetInt("audio", 1);
+        AudioListener.volume = PlayerPrefs.GetInt("audio", 1);
         AudioManager.Instance.bgMusicVolume = bgVolume;
         AudioManager.Instance.searchPath = "HUGS1010/";
         if (!UnlockManager.instance.GetUnlockAllContent())

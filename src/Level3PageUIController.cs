@@ -204,7 +204,7 @@ public class Level3PageUIController : MonoBehaviour
         {
             // The bar fills by step plus the partial drag: 0.0277 per repetition, so 36 steps give
             // about 0.997, near full.
-            process.size = ((float)m_step + sportSlide.value) * 0.0277f;
+            process.size = (m_step + sportSlide.value) * 0.0277f;
         }
         if(m_isSport)
         {

@@ -182,7 +182,7 @@ public class Level4PageUIController : MonoBehaviour
     {
         if(m_step > 25) yield break;
         process.gameObject.SetActive(true);
-        process.size = 0.04f * (float)m_step;
+        process.size = 0.04f * m_step;
         m_step ++;
         // Random.Range with int bounds excludes the upper bound, so coin is 1 or 2, a coin flip
         // between the two other buttons.

@@ -54,7 +54,7 @@ public class Level7PageManager : GamePageManager
     public void OnStart()
     {
         uiController.StartCoroutine(uiController.ShowUI());
-        Instance.viewController.half.transform.gameObject.SetActive(true);
+        Instance.viewController.half.gameObject.SetActive(true);
     }
     /// <summary>
     /// Always returns true. Map level 8 is saved only when the current unlocked level is lower, so

@@ -102,7 +102,7 @@ public class Loading2 : MonoBehaviour
             GlobalBlackPopUp.Show(false);
             // The ad is shown only when returning to the map without ad removal, and only if
             // ShowAd succeeds. In that case removal waits for the ad-close event.
-            if (nextScene.Equals("MapPage") && UnlockManager.returnMap && !PluginManager.Instance.IsAdRemovedByIAP && PluginManager.Instance.adsPlugin.ShowAd((int)AdType.MAIN))
+            if (nextScene.Equals("MapPage") && UnlockManager.returnMap && !PluginManager.Instance.IsAdRemovedByIAP && PluginManager.Instance.adsPlugin.ShowAd(AdType.MAIN))
             {
                 PluginManager.Instance.OnAdsWillRemoveHandler += OnAdsRemoveHandler;
             }

@@ -115,7 +115,7 @@ public class Loading3 : MonoBehaviour {
     {
         // The handler can also be raised for other ad types; only the interstitial closing ends
         // the loading screen.
-        if ((int)type == (int)AdType.kAdTypeInterstitial)
+        if (type == AdType.kAdTypeInterstitial)
         {
             PluginManager.Instance.OnAdsWillRemoveHandler -= OnAdsRemoveHandler;
             // The saved "audio" preference (1 when never set) becomes the target volume, so sound

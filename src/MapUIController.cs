@@ -27,7 +27,6 @@ public class MapUIController : MonoBehaviour {
     private void Awake() {
         btnSound.isOn = PlayerPrefs.GetInt("audio", 1) == 0;
         btnSound.onValueChanged.AddListener(OnAudioChange);
-        int n = UnlockManager.instance.GetUnlockMapLevel();
         // Levels 9 and above are on the second half of the map, so the container starts shifted to
         // show them.
         if (UnlockManager.currentLv > 8) {
@@ -144,7 +143,7 @@ public class MapUIController : MonoBehaviour {
 
     private void OnAudioChange(bool isMuted) {
         AudioManager.Instance.PlaySoundEffect("UI/button_common");
-        btnSound.GetComponent<Toggle>().isOn = isMuted;
+        btnSound.isOn = isMuted;
         // The stored value is 0 for muted and 1 for sound on.
         PlayerPrefs.SetInt("audio", isMuted ? 0 : 1);
         AudioListener.volume = isMuted ? 0 : 1;

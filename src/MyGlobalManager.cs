@@ -77,7 +77,7 @@ public class MyGlobalManager : MonoBehaviour {
         // The black loading cover is shown first and removed straight away if no ad is available.
         // Otherwise it is removed when the ad closes.
         GlobalBlackPopUp.ShowLoading(()=>{
-            var adShown = PluginManager.Instance.adsPlugin.ShowAd((int)AdType.SCREEN);
+            var adShown = PluginManager.Instance.adsPlugin.ShowAd(AdType.SCREEN);
             if(!adShown){
                 GlobalBlackPopUp.Remove();
             }

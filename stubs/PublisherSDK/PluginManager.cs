@@ -128,8 +128,6 @@ public class PluginManager : MonoBehaviour
         internal readonly System.Collections.Generic.HashSet<AdType> m_Loaded = new System.Collections.Generic.HashSet<AdType>();
         internal readonly System.Collections.Generic.HashSet<AdType> m_Showing = new System.Collections.Generic.HashSet<AdType>();
 
-        public bool ShowAd(int type) => ShowAd((AdType)type);
-
         /// <summary>False (no fill) unless the ad network loaded an ad of that type.</summary>
         public bool ShowAd(AdType type)
         {
