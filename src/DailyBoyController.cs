@@ -77,7 +77,7 @@ public class DailyBoyController : BasePopUp
         day.GetChild(index).gameObject.SetActive(true);
         label.GetChild(index).gameObject.SetActive(true);
 
-        string fileUrl = ResManager.streamingAssetPath + "HUGS1010/daily/boy" + (index + 1) + ".png";
+        string fileUrl = ResManager.streamingAssetPath + "HUGS1010/daily/boy" + dayIndex + ".png";
         StartCoroutine(LoadTexture(fileUrl, photo));
 
         // Hidden here so the photo only appears at its step in Init, whenever the texture load

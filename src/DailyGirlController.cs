@@ -73,7 +73,7 @@ public class DailyGirlController : BasePopUp
         day.GetChild(index).gameObject.SetActive(true);
         label.GetChild(index).gameObject.SetActive(true);
 
-        string fileUrl = ResManager.streamingAssetPath + "HUGS1010/daily/girl" + (index + 1) + ".png";
+        string fileUrl = ResManager.streamingAssetPath + "HUGS1010/daily/girl" + dayIndex + ".png";
         StartCoroutine(LoadTexture(fileUrl, photo));
 
         // Hidden here so the photo only appears at its step in Init, whenever the texture load

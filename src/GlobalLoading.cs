@@ -30,7 +30,7 @@ public class GlobalLoading : MonoBehaviour
 
         // Messenger listeners are cleared before the old scene is unloaded.
         Messenger.Cleanup();
-        mask.color = new Color(0, 0, 0, 0);
+        mask.color = Color.clear;
         yield return mask.DOFade(1f, 0.3f).WaitForCompletion();
         yield return SceneManager.LoadSceneAsync(nextScene);
         // Covers the new scene while the ad is decided; each path below removes it.

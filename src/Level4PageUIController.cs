@@ -200,7 +200,7 @@ public class Level4PageUIController : MonoBehaviour
             // The old button is greyed before the new one turns white; the order matters because
             // both may refer to the same image only if the index did not change, which the choice
             // above never allows.
-            btnLeft.GetComponent<Image>().color = new Color(0.5f,0.5f,0.5f,1);
+            btnLeft.GetComponent<Image>().color = Color.gray;
         }
         else if(m_activeIndex == 2)
         {
@@ -212,7 +212,7 @@ public class Level4PageUIController : MonoBehaviour
             {
                 m_activeIndex = 3;
             }
-            btnRight.GetComponent<Image>().color = new Color(0.5f,0.5f,0.5f,1);
+            btnRight.GetComponent<Image>().color = Color.gray;
         }
         else
         {
@@ -224,7 +224,7 @@ public class Level4PageUIController : MonoBehaviour
             {
                 m_activeIndex = 2;
             }
-            btnKick.GetComponent<Image>().color =  new Color(0.5f,0.5f,0.5f,1);
+            btnKick.GetComponent<Image>().color =  Color.gray;
         }
         if(m_activeIndex == 1)
         {

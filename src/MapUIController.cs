@@ -44,7 +44,7 @@ public class MapUIController : MonoBehaviour {
     /// </summary>
     public void UnlockScence() {
         for (int i = 0; i < 14; i++) {
-            lv[i].color = new Color(1, 1, 1, 1);
+            lv[i].color = Color.white;
             lv[i].GetComponent<Button>().enabled = true;
         }
         lv[UnlockManager.currentLv - 1].color = new Color(1, 1, 0);
@@ -69,7 +69,7 @@ public class MapUIController : MonoBehaviour {
             // through the unlock animation in ShowUI.
             for (int i = 0; i < unlockMapLevel - 1; i++)
             {
-                lv[i].color = new Color(1, 1, 1, 1);
+                lv[i].color = Color.white;
                 lv[i].GetComponent<Button>().enabled = true;
             }
         }
@@ -96,7 +96,7 @@ public class MapUIController : MonoBehaviour {
             BasePageManager.sharedData.Remove("UnlockedMap");
             m_HaveUnlockMap = true;
         }else{
-            lv[unlockMapLevel - 1].color = new Color(1, 1, 1, 1);
+            lv[unlockMapLevel - 1].color = Color.white;
             lv[unlockMapLevel-1].GetComponent<Button>().enabled = true;
     		// The current level pulses between its scale and 0.6 until another level is picked.
     		lv[UnlockManager.currentLv - 1].color = new Color(1, 1, 0);

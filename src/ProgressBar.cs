@@ -31,7 +31,7 @@ public class ProgressBar : MonoBehaviour {
             if (lights.anchoredPosition.x >= 269f)
             {
                 lights.DOKill();
-                lights.anchoredPosition = new Vector2(-270f, lights.anchoredPosition.y);
+                lights.anchoredPosition = new Vector2(-Light_POS, lights.anchoredPosition.y);
                 lights.DOAnchorPosX(Light_POS, 0.5f).SetDelay(1f);
             }
 
