@@ -15,7 +15,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> m_Listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => m_Listeners.Add(call);
-        public void RemoveAllListeners() => m_Listeners.Clear();
 
         public void Invoke()
         {
